@@ -39,14 +39,9 @@ namespace System.DirectoryServices.AccountManagement
 
     public class UserPrincipal
     {
-        readonly Dictionary<string, string> _entry;
+        Dictionary<string, string> _entry = new Dictionary<string, string>();
 
-        public UserPrincipal(PrincipalContext context) : this(new Dictionary<string, string>()) { }
-
-        UserPrincipal(Dictionary<string, string> entry)
-        {
-            _entry = entry;
-        }
+        public UserPrincipal(PrincipalContext context) { }
 
         public static UserPrincipal FindByIdentity(PrincipalContext context, IdentityType identityType, string identityValue)
         {
@@ -54,7 +49,7 @@ namespace System.DirectoryServices.AccountManagement
             {
                 string sid;
                 if (entry.TryGetValue("objectSid", out sid) && sid == identityValue)
-                    return new UserPrincipal(entry);
+                    return new UserPrincipal(context) { _entry = entry };
             }
             return null;
         }
